@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace DatabazeParkourovychSpotu
+{
+    /// <summary>
+    /// Interakční logika pro App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}

@@ -129,6 +129,7 @@ namespace DatabazeParkourovychSpotu
         public MainWindow()
         {
             InitializeComponent();
+            Extensions.InitialValue(nazevSpotuTextBox);
             // The window stays hidden while data loads; _splashClose is set once the grid is
             // filled.
             Visibility = Visibility.Hidden;

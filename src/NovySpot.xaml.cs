@@ -35,6 +35,9 @@ namespace DatabazeParkourovychSpotu
         {
             InitializeComponent();
             _mainWindow = mw; //hlavní okno, slouží pro použití funkcí a propojení oken
+
+            foreach (Visual v in Extensions.GetChildren(hlavniGrid, true)) //všechny TextBoxy začínají placeholderem
+                if (v is TextBox) Extensions.InitialValue((TextBox)v);
         }
 
         /// <summary>

@@ -18,6 +18,13 @@ namespace DatabazeParkourovychSpotu
             InitializeComponent();
 
             this._mainWindow = mw;
+
+            // Všechny vstupy začínají placeholderem.
+            foreach (System.Windows.Media.Visual item in hlavniGrid.GetChildren(true))
+            {
+                if (item is TextBox) ((TextBox)item).InitialValue();
+                if (item is PasswordBox) ((PasswordBox)item).OnLostFocus();
+            }
         }
 
         #region RegistracniKod

@@ -882,16 +882,16 @@ namespace DatabazeParkourovychSpotu
                 // An open spot's id wins over the selected row.
                 int id = _aktualniIDSpotu > -1 ? _aktualniIDSpotu : Convert.ToInt32(((DataRowView)tabulkaSpotuDataGrid.SelectedItem).Row["ID"].ToString()); // id spotu
 
-                // Only spots with a picture match, so the delete button, the preview and _typSpotu
-                // are set only for those.
-                foreach (Spot s in _spoty.Where(s => Convert.ToInt32(s.ID.ToString()) == id && s.Obrazek != ""))
+                // The delete button and _typSpotu are set for every spot, the preview is loaded only
+                // for a spot with a picture.
+                foreach (Spot s in _spoty.Where(s => Convert.ToInt32(s.ID.ToString()) == id))
                 {
                     smazatSpotButton.Visibility = s.TypSpotu == "soukromý" ? Visibility.Visible : Visibility.Collapsed;
                     nahledFotkyKDataGridu.Visibility = s.Obrazek.Length > 0 ? Visibility.Visible : Visibility.Hidden;
                     _typSpotu = s.TypSpotu;
 
-                    string path = VytvoreniCesty(s.Obrazek);
-                    Image_SourceChanged(nahledFotkyKDataGridu, path);
+                    if (s.Obrazek.Length > 0)
+                        Image_SourceChanged(nahledFotkyKDataGridu, VytvoreniCesty(s.Obrazek));
 
                     break;
                 }
@@ -1299,6 +1299,8 @@ namespace DatabazeParkourovychSpotu
                     else
                         nazevTlacitka = "Odebrat z oblíbených";
 
+                    SqlCeSpoty();
+
                     foreach (Spot s in _spoty.Where(s => s.ID == _aktualniIDSpotu))
                     {
                         // Přidávání spotu do oblíbených => textbloc +1
@@ -1355,6 +1357,8 @@ namespace DatabazeParkourovychSpotu
                         break;
                     }
 
+                    MySqlSpoty();
+
                     // Odebrání spotu z datatablu při odebrání z oblíbených (pokud jsem ve stránce Oblíbené spoty)
                     if (tabulkaSpotuDataGrid.SelectedIndex != -1)
                         OdebraniOblibeneDatagrid(tabulkaSpotuDataGrid.SelectedIndex);
@@ -1365,9 +1369,10 @@ namespace DatabazeParkourovychSpotu
         // Odebrání spotu z datatablu při odebrání z oblíbených (pokud jsem ve stránce Oblíbené spoty)
         private void OdebraniOblibeneDatagrid(int pozice)
         {
-            // Removes the row only when a filtered list is shown; the all-spots view is left as it
-            // is. AcceptChanges then commits the table's pending changes.
-            if (TypZobrazenychSpotu != "")
+            // Removes the row only when the spot has just been removed from favourites (the button
+            // offers adding it again) while the favourites list is shown; other views keep it.
+            // AcceptChanges then commits the table's pending changes.
+            if (TypZobrazenychSpotu == "Moje oblíbené spoty" && oblibenyButton.Content.ToString() == "Přidat do oblíbených")
                 _dataSet.Tables["spoty"].Rows.RemoveAt(pozice);
 
             _dataSet.AcceptChanges();
@@ -2183,6 +2188,8 @@ namespace DatabazeParkourovychSpotu
         {
             // Online and public: the rating is stored online and its returned id is passed to the
             // local copy. Offline or private: it is stored locally only.
+            SqlCeSpoty();
+
             foreach (Spot s in _spoty.Where(s => s.ID == (_aktualniIDSpotu)))
             {
 
@@ -2210,13 +2217,20 @@ namespace DatabazeParkourovychSpotu
                 break;
             }
 
+            MySqlSpoty();
+
             // Aktualizce průměrného hodnocení a vlastního hodnocení
+            SqlCeSpoty();
+
             foreach (Spot s in _spoty.Where(s => s.ID == (_aktualniIDSpotu)))
             {
                 // Aktualizace průměrného hodnocení
                 hodnoceniTextBlock.Text = s.Hodnoceni.ToString() + " / 5";
                 break;
             }
+
+            MySqlSpoty();
+
             // Aktualizace vlastního hodnocení
             vlastniHodnoceniTextBlock.Text = "Vaše hodnocení: " + hodnoceni.ToString() + " / 5";
 

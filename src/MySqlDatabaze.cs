@@ -179,7 +179,7 @@ namespace DatabazeParkourovychSpotu
                         Spoty.Add(new Spot(id, url, nazev, popis,
                             praha, adresa, metro, bus,
                             tramvaj, mapa, streetview, panorama,
-                            velikost, povrch, obtiznost, typTreninku,
+                            velikost, povrch, typTreninku, obtiznost,
                             hodnoceni, obrazek, zverejneni, typSpotu, -1));
                     }
                 }

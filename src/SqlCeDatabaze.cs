@@ -577,8 +577,9 @@ namespace DatabazeParkourovychSpotu
                 _pripojeni.Open();
                 id = ZiskaniId("obrazky");
 
-                using (_prikaz = new SqlCeCommand("INSERT INTO obrazky(id_spotu, nahled, obrazek, typ_obrazku, id_uzivatele) VALUES(@idSpotu, @nahled, @obrazek, @typObrazku, @idUzivatele)", _pripojeni))
+                using (_prikaz = new SqlCeCommand("INSERT INTO obrazky(id, id_spotu, nahled, obrazek, typ_obrazku, id_uzivatele) VALUES(@id, @idSpotu, @nahled, @obrazek, @typObrazku, @idUzivatele)", _pripojeni))
                 {
+                    _prikaz.Parameters.AddWithValue("@id", id).DbType = DbType.Int32;
                     _prikaz.Parameters.AddWithValue("@idSpotu", idSpotu).DbType = DbType.Int32;
                     _prikaz.Parameters.AddWithValue("@nahled", nahled).DbType = DbType.String;
                     _prikaz.Parameters.AddWithValue("@obrazek", obrazek).DbType = DbType.String;
@@ -830,8 +831,8 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // An aggregate without GROUP BY always returns one row, even when no images are
-                // left. The loop therefore runs once and the preview folder is deleted on every
-                // call.
+                // left. The loop therefore runs once, and SmazaniNahledu deletes the preview folder
+                // where there is one.
                 using (_prikaz = new SqlCeCommand("SELECT MIN(nahled) as [obrazek] FROM obrazky WHERE id_spotu=@idSpotu", _pripojeni))
                 {
                     _prikaz.Parameters.AddWithValue("@idSpotu", idSpotu).DbType = DbType.Int32;
@@ -932,9 +933,10 @@ namespace DatabazeParkourovychSpotu
             if (!LeziVeSlozce(slozka, cesta + "img\\spoty\\nahledy\\"))
                 return;
 
-            // Directory.Delete throws if the folder does not exist. Recursive true removes the
-            // folder together with all its files.
-            Directory.Delete(slozka, true);
+            // Only an existing folder is deleted: a spot created without photos has none.
+            // Recursive true removes the folder together with all its files.
+            if (Directory.Exists(slozka))
+                Directory.Delete(slozka, true);
         }
 
         /// <summary>
@@ -1345,7 +1347,7 @@ namespace DatabazeParkourovychSpotu
             var vyhledavani =
                 "SELECT s.id as [ID], nazev as [Název], praha AS [ČástPrahy], povrch AS [Povrch], obtiznost AS [ObtížnostSkoků], velikost as [Velikost], typ_treninku AS [TypTréninku], CAST(COALESCE(AVG(h.hodnoceni), 0) as numeric(10,2)) as [Hodnocení] FROM spoty s LEFT OUTER JOIN hodnoceni h ON s.id = h.id_spotu LEFT OUTER JOIN oblibene o ON s.id = o.id_spotu WHERE 1=1 "
                 + where +
-                " GROUP BY id, nazev, praha, povrch, obtiznost, velikost, typ_treninku " +
+                " GROUP BY s.id, nazev, praha, povrch, obtiznost, velikost, typ_treninku " +
                 "ORDER BY Název ASC";
 
             return vyhledavani;

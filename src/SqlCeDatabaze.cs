@@ -305,6 +305,8 @@ namespace DatabazeParkourovychSpotu
         /// The steps run in this order because VytvoreniNahledu walks Obrazky, which
         /// MySqlToSqlCeObrazky has just reloaded. The static lists in MySqlDatabaze must already be
         /// filled before this method is called. Everything runs on the one connection opened here.
+        /// The local lists are reloaded first, because MySqlDatabaze.SynchronizaceDat has just
+        /// changed the local tables.
         /// </summary>
         public void SynchronizaceDat(MySqlDatabaze mySql)
         {
@@ -313,6 +315,7 @@ namespace DatabazeParkourovychSpotu
             using (_pripojeni)
             {
                 _pripojeni.Open();
+                NacteniListu();
                 MySqlToSqlCeSpoty(mySql);
                 MySqlToSqlCeObrazky(mySql);
                 MySqlToSqlCeHodnoceni(mySql);

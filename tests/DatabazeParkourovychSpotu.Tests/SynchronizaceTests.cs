@@ -1,0 +1,86 @@
+using System.Linq;
+using Xunit;
+
+namespace DatabazeParkourovychSpotu.Tests
+{
+    /// <summary>
+    /// The rules of the synchronisation that the start and the reconnect rest on.
+    /// </summary>
+    public class SynchronizaceTests : Zaklad
+    {
+        [Fact]
+        public void SpotyAObrazky_ZmenaASmazaniOnlinePrevladajiSoukromeZustavaji()
+        {
+            int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
+            int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'park-ladronka/a_thumb.jpg', 'park-ladronka/a.jpg')", ladronka);
+            var sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+            int vlastni = SoukromySpot(sqlCe, "Moje zídka", 1);
+
+            Sql("UPDATE spoty SET nazev = 'Ladronka', obtiznost = 'Expert' WHERE id = @p0", ladronka);
+            Sql("DELETE FROM spoty WHERE id = @p0", zidky);
+            Sql("DELETE FROM obrazky");
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal(new[] { (ladronka, "Ladronka", "Expert", "veřejný"), (vlastni, "Moje zídka", "Expert", "soukromý") },
+                SqlCeDatabaze.Spoty.Select(s => (s.ID, s.Nazev, s.Obtiznost, s.TypSpotu)));
+            Assert.Empty(SqlCeDatabaze.Obrazky);
+        }
+
+        [Fact]
+        public void Hodnoceni_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
+        {
+            int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
+            int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
+            int petr = UzivatelOnline("petr", "heslo");
+            Sql("INSERT INTO hodnoceni(id_spotu, hodnoceni, id_uzivatele, zverejneni) VALUES(@p0, 3, @p2, '2026-01-02 03:04:05'), (@p1, 4, @p2, '2026-01-02 03:04:05')", ladronka, zidky, petr);
+            var sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Sql("DELETE FROM hodnoceni WHERE id_spotu = @p0", zidky);
+            sqlCe.OhodnotitSpot(ladronka, 5, petr);
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal(1, Pocet("hodnoceni"));
+            Assert.Equal(new[] { (ladronka, 3, 1, 1) }, SqlCeDatabaze.Hodnoceni.Select(h => (h.IdSpotu, h.HodnoceniSpotu, h.SqlCe, h.MySql)));
+        }
+
+        [Fact]
+        public void Oblibene_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
+        {
+            int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
+            int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
+            int petr = UzivatelOnline("petr", "heslo");
+            Sql("INSERT INTO oblibene(id_spotu, id_uzivatele, zverejneni) VALUES(@p0, @p2, '2026-01-02 03:04:05'), (@p1, @p2, '2026-01-02 03:04:05')", ladronka, zidky, petr);
+            var sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Sql("DELETE FROM oblibene WHERE id_spotu = @p0", zidky);
+            sqlCe.PridaniSpotuDoOblibenych(ladronka, petr);
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal(1, Pocet("oblibene"));
+            Assert.Equal(new[] { (ladronka, 1, 1) }, SqlCeDatabaze.Oblibene.Select(o => (o.IdSpotu, o.SqlCe, o.MySql)));
+        }
+
+        [Fact]
+        public void Uzivatele_JmenoObsazeneOnlineVyhrava()
+        {
+            UzivatelOnline("karel", "heslo");
+            int petr = UzivatelOnline("petr", "heslo");
+            var sqlCe = new SqlCeDatabaze();
+            sqlCe.RegistrovatSe("petr", "jiny@example.cz", "jine");
+
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal(2, Pocet("uzivatele"));
+            Assert.Equal(new[] { ("karel", 1), ("petr", petr) }, SqlCeDatabaze.Uzivatele.OrderBy(u => u.ID).Select(u => (u.UzivatelskeJmeno, u.ID)));
+            Assert.Equal("petr@example.cz", SqlCeDatabaze.Uzivatele.Single(u => u.ID == petr).Email);
+        }
+    }
+}

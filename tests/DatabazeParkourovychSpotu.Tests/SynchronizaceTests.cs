@@ -30,40 +30,27 @@ namespace DatabazeParkourovychSpotu.Tests
         }
 
         [Fact]
-        public void Hodnoceni_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
+        public void HodnoceniAOblibene_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
         {
             int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
             int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
             int petr = UzivatelOnline("petr", "heslo");
             Sql("INSERT INTO hodnoceni(id_spotu, hodnoceni, id_uzivatele, zverejneni) VALUES(@p0, 3, @p2, '2026-01-02 03:04:05'), (@p1, 4, @p2, '2026-01-02 03:04:05')", ladronka, zidky, petr);
-            var sqlCe = new SqlCeDatabaze();
-            Synchronizace(Online(), sqlCe);
-
-            Sql("DELETE FROM hodnoceni WHERE id_spotu = @p0", zidky);
-            sqlCe.OhodnotitSpot(ladronka, 5, petr);
-            sqlCe = new SqlCeDatabaze();
-            Synchronizace(Online(), sqlCe);
-
-            Assert.Equal(1, Pocet("hodnoceni"));
-            Assert.Equal(new[] { (ladronka, 3, 1, 1) }, SqlCeDatabaze.Hodnoceni.Select(h => (h.IdSpotu, h.HodnoceniSpotu, h.SqlCe, h.MySql)));
-        }
-
-        [Fact]
-        public void Oblibene_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
-        {
-            int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
-            int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
-            int petr = UzivatelOnline("petr", "heslo");
             Sql("INSERT INTO oblibene(id_spotu, id_uzivatele, zverejneni) VALUES(@p0, @p2, '2026-01-02 03:04:05'), (@p1, @p2, '2026-01-02 03:04:05')", ladronka, zidky, petr);
             var sqlCe = new SqlCeDatabaze();
             Synchronizace(Online(), sqlCe);
 
+            // Removed on the website, and given again offline for a spot that already has them online.
+            Sql("DELETE FROM hodnoceni WHERE id_spotu = @p0", zidky);
             Sql("DELETE FROM oblibene WHERE id_spotu = @p0", zidky);
+            sqlCe.OhodnotitSpot(ladronka, 5, petr);
             sqlCe.PridaniSpotuDoOblibenych(ladronka, petr);
             sqlCe = new SqlCeDatabaze();
             Synchronizace(Online(), sqlCe);
 
+            Assert.Equal(1, Pocet("hodnoceni"));
             Assert.Equal(1, Pocet("oblibene"));
+            Assert.Equal(new[] { (ladronka, 3, 1, 1) }, SqlCeDatabaze.Hodnoceni.Select(h => (h.IdSpotu, h.HodnoceniSpotu, h.SqlCe, h.MySql)));
             Assert.Equal(new[] { (ladronka, 1, 1) }, SqlCeDatabaze.Oblibene.Select(o => (o.IdSpotu, o.SqlCe, o.MySql)));
         }
 

@@ -50,6 +50,7 @@ namespace DatabazeParkourovychSpotu.Tests
             Assert.Equal(4.67m, offline.Rows[0]["Hodnocení"]);
             Assert.Equal(0m, offline.Rows[1]["Hodnocení"]);
         }
+
         [Fact]
         public void Vyhledavani_PodleNazvuAKriterii()
         {

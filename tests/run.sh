@@ -14,7 +14,7 @@ mariadb-install-db --no-defaults --user="$(id -un)" --datadir="$data/db" --auth-
 mariadbd --no-defaults --user="$(id -un)" --datadir="$data/db" --bind-address=127.0.0.1 --port=3309 \
     --socket="$data/mysql.sock" --pid-file="$data/mysql.pid" > "$data/mariadb.log" 2>&1 &
 server=$!
-trap 'kill $server; wait $server; rm -rf "$data"' EXIT
+trap 'set +e; kill $server; wait $server; rm -rf "$data"' EXIT
 
 for _ in $(seq 60); do
     mariadb-admin --no-defaults --socket="$data/mysql.sock" -uroot ping >/dev/null 2>&1 && break

@@ -478,13 +478,12 @@ namespace DatabazeParkourovychSpotu
 
                         // Přidání záznamu do tabulky spoty.
                         // Příkaz pro přidání spotů.
-                        using (_prikaz = new MySqlCommand("INSERT INTO spoty(id, url, nazev, popis, praha, adresa, metro, bus, " +
+                        using (_prikaz = new MySqlCommand("INSERT INTO spoty(url, nazev, popis, praha, adresa, metro, bus, " +
                             "tramvaj, mapa, streetview, panorama, velikost, povrch, obtiznost, typ_treninku, zverejneni) VALUES" +
-                            "(@id, @url, @nazev, @popis, @praha, @adresa, @metro, @bus, @tramvaj, @mapa, @streetview, @panorama, " +
+                            "(@url, @nazev, @popis, @praha, @adresa, @metro, @bus, @tramvaj, @mapa, @streetview, @panorama, " +
                             "@velikost, @povrch, @obtiznost, @typTreninku, @zverejneni)", _pripojeni))
                         {
                             // Parametry.
-                            _prikaz.Parameters.AddWithValue("@id", spot.ID);
                             _prikaz.Parameters.AddWithValue("@url", spot.Url);
                             _prikaz.Parameters.AddWithValue("@nazev", spot.Nazev);
                             _prikaz.Parameters.AddWithValue("@popis", spot.Popis);
@@ -500,7 +499,7 @@ namespace DatabazeParkourovychSpotu
                             _prikaz.Parameters.AddWithValue("@povrch", spot.Povrch);
                             _prikaz.Parameters.AddWithValue("@obtiznost", spot.Obtiznost);
                             _prikaz.Parameters.AddWithValue("@typTreninku", spot.Typ);
-                            _prikaz.Parameters.AddWithValue("@zverejneni", spot.Zverejneni);
+                            _prikaz.Parameters.AddWithValue("@zverejneni", DateTime.Parse(spot.Zverejneni));
 
                             // Vložení záznamů a uzavření spojení.
                             _prikaz.ExecuteNonQuery();
@@ -547,7 +546,7 @@ namespace DatabazeParkourovychSpotu
                         // synchronisation at this point.
                         sqlCe.UpdateSpoty(idTemp, spot.Url, spot.Nazev, spot.Popis, spot.Praha, spot.Adresa, spot.Metro, spot.Bus,
                             spot.Tramvaj, spot.Mapa, spot.Streetview, spot.Panorama, spot.Velikost, spot.Povrch, spot.Obtiznost,
-                            spot.Typ, DateTime.Parse(spot.Zverejneni), spot.TypSpotu, spot.IdUzivatele, "ID");
+                            spot.Typ, DateTime.Parse(spot.Zverejneni), spot.TypSpotu, spot.IdUzivatele, "NonID");
                     }
 
                     // Pokud je spot veřejný a dojde ke změnám.
@@ -604,11 +603,10 @@ namespace DatabazeParkourovychSpotu
 
                         // Přidání záznamu do tabulky spoty.
                         // Příkaz pro přidání spotů.
-                        using (_prikaz = new MySqlCommand("INSERT INTO obrazky(id, id_spotu, nahled, obrazek) VALUES" +
-                            "(@id, @idSpotu, @nahled, @obrazek)", _pripojeni))
+                        using (_prikaz = new MySqlCommand("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES" +
+                            "(@idSpotu, @nahled, @obrazek)", _pripojeni))
                         {
                             // Parametry.
-                            _prikaz.Parameters.AddWithValue("@id", obrazek.ID);
                             _prikaz.Parameters.AddWithValue("@idSpotu", obrazek.IdSpotu);
                             _prikaz.Parameters.AddWithValue("@nahled", obrazek.Nahled);
                             _prikaz.Parameters.AddWithValue("@obrazek", obrazek.Fotka);
@@ -656,6 +654,7 @@ namespace DatabazeParkourovychSpotu
                         pridavaniZaznamov = true;
                         // MySQL wins for a public picture whose spot, preview or image differs:
                         // the local copy takes the MySQL values and user id -1.
+                        sqlCe.DeleteZaznam(vybranyObrazek.ID, "obrazky");
                         sqlCe.UpdateObrazky(vybranyObrazek.ID, vybranyObrazek.IdSpotu, vybranyObrazek.Nahled, vybranyObrazek.Fotka, vybranyObrazek.TypObrazku, -1);
                     }
 
@@ -983,6 +982,7 @@ namespace DatabazeParkourovychSpotu
                         pridavaniZaznamov = true;
                         // For the same ID and username, MySQL wins: every other field is copied
                         // into the local copy, and the local flags are kept.
+                        sqlCe.DeleteZaznam(vybrany.ID, "uzivatele");
                         sqlCe.UpdateUzivatele(vybrany.ID, vybrany.Url, vybrany.UzivatelskeJmeno, vybrany.Email, vybrany.Heslo, vybrany.Obrazek, DateTime.Parse(vybrany.Datum),
                             vybrany.Aktivace, vybrany.Stav, zaznam.SqlCe, zaznam.MySql);
                     }

@@ -9,24 +9,35 @@ namespace DatabazeParkourovychSpotu.Tests
     public class SynchronizaceTests : Zaklad
     {
         [Fact]
-        public void SpotyAObrazky_ZmenaASmazaniOnlinePrevladajiSoukromeZustavaji()
+        public void SpotyAObrazky_ZmenaASmazaniOnlinePrevladajiSoukromeDostanouNoveId()
         {
             int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
             int zidky = SpotOnline("Stodůlky zídky", "Praha 5", "Beton", "Pokročilý", "Malý spot", "Skoky");
-            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'park-ladronka/a_thumb.jpg', 'park-ladronka/a.jpg')", ladronka);
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'park-ladronka/a_thumb.jpg', 'park-ladronka/a.jpg'), " +
+                "(@p0, 'park-ladronka/b_thumb.jpg', 'park-ladronka/b.jpg')", ladronka);
             var sqlCe = new SqlCeDatabaze();
             Synchronizace(Online(), sqlCe);
             int vlastni = SoukromySpot(sqlCe, "Moje zídka", 1);
+            sqlCe.VytvoreniObrazku(sqlCe, vlastni, "moje-zidka/zed_thumb.jpg", "", "soukromý", 1);
 
+            // Edited and deleted on the website, where a new spot and picture take the ids of the private ones.
             Sql("UPDATE spoty SET nazev = 'Ladronka', obtiznost = 'Expert' WHERE id = @p0", ladronka);
             Sql("DELETE FROM spoty WHERE id = @p0", zidky);
-            Sql("DELETE FROM obrazky");
+            Sql("UPDATE obrazky SET nahled = 'ladronka/a_thumb.jpg', obrazek = 'ladronka/a.jpg' WHERE id = 1");
+            Sql("DELETE FROM obrazky WHERE id = 2");
+            int kampa = SpotOnline("Kampa", "Praha 1", "Kámen", "Pokročilý", "Velký spot", "Flow");
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'kampa/a_thumb.jpg', 'kampa/a.jpg')", kampa);
+            Assert.Equal(vlastni, kampa);
             sqlCe = new SqlCeDatabaze();
             Synchronizace(Online(), sqlCe);
 
-            Assert.Equal(new[] { (ladronka, "Ladronka", "Expert", "veřejný"), (vlastni, "Moje zídka", "Expert", "soukromý") },
-                SqlCeDatabaze.Spoty.Select(s => (s.ID, s.Nazev, s.Obtiznost, s.TypSpotu)));
-            Assert.Empty(SqlCeDatabaze.Obrazky);
+            // The private spot and picture are kept under the next ids MySQL gives.
+            Assert.Equal(new[] { (ladronka, "Ladronka", "Expert", "veřejný"), (kampa, "Kampa", "Pokročilý", "veřejný"), (kampa + 1, "Moje zídka", "Expert", "soukromý") },
+                SqlCeDatabaze.Spoty.OrderBy(s => s.ID).Select(s => (s.ID, s.Nazev, s.Obtiznost, s.TypSpotu)));
+            Assert.Equal(new[] { (1, "ladronka/a_thumb.jpg", "ladronka/a.jpg"), (3, "kampa/a_thumb.jpg", "kampa/a.jpg"), (4, "moje-zidka/zed_thumb.jpg", "") },
+                SqlCeDatabaze.Obrazky.OrderBy(o => o.ID).Select(o => (o.ID, o.Nahled, o.Fotka)));
+            Assert.Equal(2, Pocet("spoty"));
+            Assert.Equal(2, Pocet("obrazky"));
         }
 
         [Fact]
@@ -55,7 +66,7 @@ namespace DatabazeParkourovychSpotu.Tests
         }
 
         [Fact]
-        public void Uzivatele_JmenoObsazeneOnlineVyhrava()
+        public void Uzivatele_JmenoObsazeneAHesloZmeneneOnlineVyhravaji()
         {
             UzivatelOnline("karel", "heslo");
             int petr = UzivatelOnline("petr", "heslo");
@@ -68,6 +79,13 @@ namespace DatabazeParkourovychSpotu.Tests
             Assert.Equal(2, Pocet("uzivatele"));
             Assert.Equal(new[] { ("karel", 1), ("petr", petr) }, SqlCeDatabaze.Uzivatele.OrderBy(u => u.ID).Select(u => (u.UzivatelskeJmeno, u.ID)));
             Assert.Equal("petr@example.cz", SqlCeDatabaze.Uzivatele.Single(u => u.ID == petr).Email);
+
+            // A password changed on the website.
+            Sql("UPDATE uzivatele SET heslo = @p0 WHERE id = @p1", "nove".HashPassword(), petr);
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal("nove".HashPassword(), SqlCeDatabaze.Uzivatele.Single(u => u.ID == petr).Heslo);
         }
     }
 }

@@ -477,6 +477,7 @@ namespace DatabazeParkourovychSpotu
                         // The spot row is removed from the local database first; its related
                         // records are removed last, by id and by the URL form of its name.
                         _sqlCe.DeleteZaznam(Convert.ToInt32(((DataRowView)tabulkaSpotuDataGrid.SelectedItem).Row["ID"].ToString()), "spoty");
+                        _sqlCe.NacteniSpotu();
 
                         // The id and name are read from the selected row before vlastniSpotyButton
                         // reloads the grid, because the reload replaces the rows and the

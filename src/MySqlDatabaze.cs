@@ -471,9 +471,9 @@ namespace DatabazeParkourovychSpotu
                     if (spot.TypSpotu == "soukromý")
                     {
                         // Only the id read back survives this branch. The inserted row is found
-                        // again by name, description, address and map, then deleted. MySQL ends as
-                        // it was, and idTemp, the id of the last matching row read, goes to the
-                        // local copy.
+                        // again by name, description, address and map, then deleted by that id.
+                        // MySQL ends as it was, and idTemp, the id of the last matching row read,
+                        // goes to the local copy.
                         pridavaniZaznamov = true;
 
                         // Přidání záznamu do tabulky spoty.
@@ -510,7 +510,7 @@ namespace DatabazeParkourovychSpotu
                             "AND mapa = @mapa", _pripojeni))
                         {
                             // The spot is found again by name, description, address and map only.
-                            // The delete below uses the same four fields.
+                            // The delete below removes only the row of the id read.
                             _prikaz.Parameters.AddWithValue("@nazev", spot.Nazev);
                             _prikaz.Parameters.AddWithValue("@popis", spot.Popis);
                             _prikaz.Parameters.AddWithValue("@adresa", spot.Adresa);
@@ -528,14 +528,10 @@ namespace DatabazeParkourovychSpotu
 
                         // Odebrání záznamu do tabulky spoty.
                         // Příkaz pro odebrání záznamu.
-                        using (_prikaz = new MySqlCommand("DELETE FROM spoty WHERE nazev = @nazev AND popis = @popis AND adresa = @adresa " +
-                            "AND mapa = @mapa", _pripojeni))
+                        using (_prikaz = new MySqlCommand("DELETE FROM spoty WHERE id = @id", _pripojeni))
                         {
                             // Parametry.
-                            _prikaz.Parameters.AddWithValue("@nazev", spot.Nazev);
-                            _prikaz.Parameters.AddWithValue("@popis", spot.Popis);
-                            _prikaz.Parameters.AddWithValue("@adresa", spot.Adresa);
-                            _prikaz.Parameters.AddWithValue("@mapa", spot.Mapa);
+                            _prikaz.Parameters.AddWithValue("@id", idTemp);
 
                             // Ukončení spojení.
                             _prikaz.ExecuteNonQuery();
@@ -598,7 +594,7 @@ namespace DatabazeParkourovychSpotu
                     if (obrazek.TypObrazku == "soukromý")
                     {
                         // Pictures follow the same insert, look-up and delete sequence as spots.
-                        // The row is found again by spot ID and preview path.
+                        // The row is found again by spot ID and preview path, and deleted by its id.
                         pridavaniZaznamov = true;
 
                         // Přidání záznamu do tabulky spoty.
@@ -633,11 +629,10 @@ namespace DatabazeParkourovychSpotu
 
                         // Odebrání záznamu do tabulky spoty.
                         // Příkaz pro odebrání záznamu.
-                        using (_prikaz = new MySqlCommand("DELETE FROM obrazky WHERE id_spotu = @idSpotu AND nahled = @nahled", _pripojeni))
+                        using (_prikaz = new MySqlCommand("DELETE FROM obrazky WHERE id = @id", _pripojeni))
                         {
                             // Parametry.
-                            _prikaz.Parameters.AddWithValue("@idSpotu", obrazek.IdSpotu);
-                            _prikaz.Parameters.AddWithValue("@nahled", obrazek.Nahled);
+                            _prikaz.Parameters.AddWithValue("@id", idTemp);
 
                             // Ukončení spojení.
                             _prikaz.ExecuteNonQuery();
@@ -1148,7 +1143,7 @@ namespace DatabazeParkourovychSpotu
                     "AND mapa = @mapa", _pripojeni))
                 {
                     // If several spots share name, description, address and map, the last id read
-                    // is used. The delete below then removes all of them.
+                    // is used. The delete below removes only that row.
                     _prikaz.Parameters.AddWithValue("@nazev", nazev);
                     _prikaz.Parameters.AddWithValue("@popis", popis);
                     _prikaz.Parameters.AddWithValue("@adresa", adresa);
@@ -1165,14 +1160,10 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // Příkaz pro smazání z databáze.
-                using (_prikaz = new MySqlCommand("DELETE FROM spoty WHERE nazev = @nazev AND popis = @popis AND adresa = @adresa " +
-                    "AND mapa = @mapa", _pripojeni))
+                using (_prikaz = new MySqlCommand("DELETE FROM spoty WHERE id = @id", _pripojeni))
                 {
                     // Parametry.
-                    _prikaz.Parameters.AddWithValue("@nazev", nazev);
-                    _prikaz.Parameters.AddWithValue("@popis", popis);
-                    _prikaz.Parameters.AddWithValue("@adresa", adresa);
-                    _prikaz.Parameters.AddWithValue("@mapa", mapa);
+                    _prikaz.Parameters.AddWithValue("@id", id);
 
                     // Ukončení spojení.
                     _prikaz.ExecuteNonQuery();
@@ -1239,11 +1230,10 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // Příkaz pro smazání z databáze.
-                using (_prikaz = new MySqlCommand("DELETE FROM obrazky WHERE id_spotu = @idSpotu AND nahled = @nahled", _pripojeni))
+                using (_prikaz = new MySqlCommand("DELETE FROM obrazky WHERE id = @id", _pripojeni))
                 {
                     // Parametry.
-                    _prikaz.Parameters.AddWithValue("@idSpotu", idSpotu);
-                    _prikaz.Parameters.AddWithValue("@nahled", nahled);
+                    _prikaz.Parameters.AddWithValue("@id", id);
 
                     // Ukončení spojení.
                     _prikaz.ExecuteNonQuery();

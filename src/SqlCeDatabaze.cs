@@ -708,9 +708,10 @@ namespace DatabazeParkourovychSpotu
             {
                 _pripojeni.Open();
 
-                // By default the old spot is found by its content fields. When zmena is exactly
+                // By default the old spot is found by its content fields and its owner, so a public
+                // spot or another user's spot with the same content stays. When zmena is exactly
                 // "ID" (case-sensitive), it is found by id instead.
-                string odstraneniStarehoZaznamu = "DELETE FROM spoty WHERE nazev = @nazev AND popis = @popis AND praha = @praha AND adresa = @adresa AND mapa = @mapa";
+                string odstraneniStarehoZaznamu = "DELETE FROM spoty WHERE nazev = @nazev AND popis = @popis AND praha = @praha AND adresa = @adresa AND mapa = @mapa AND id_uzivatele = @idUzivatele";
 
                 if (zmena == "ID")
                 {
@@ -732,6 +733,7 @@ namespace DatabazeParkourovychSpotu
                         _prikaz.Parameters.AddWithValue("@praha", praha).DbType = DbType.String;
                         _prikaz.Parameters.AddWithValue("@adresa", adresa).DbType = DbType.String;
                         _prikaz.Parameters.AddWithValue("@mapa", mapa).DbType = DbType.String;
+                        _prikaz.Parameters.AddWithValue("@idUzivatele", idUzivatele).DbType = DbType.Int32;
                     }
 
                     _prikaz.ExecuteNonQuery();

@@ -26,18 +26,21 @@ namespace DatabazeParkourovychSpotu.Tests
             Sql("UPDATE obrazky SET nahled = 'ladronka/a_thumb.jpg', obrazek = 'ladronka/a.jpg' WHERE id = 1");
             Sql("DELETE FROM obrazky WHERE id = 2");
             int kampa = SpotOnline("Kampa", "Praha 1", "Kámen", "Pokročilý", "Velký spot", "Flow");
-            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'kampa/a_thumb.jpg', 'kampa/a.jpg')", kampa);
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'kampa/a_thumb.jpg', 'kampa/a.jpg'), (@p0, 'moje-zidka/zed_thumb.jpg', 'kampa/b.jpg')", kampa);
             Assert.Equal(vlastni, kampa);
+            // A public spot like the private one in name, description, address and map; the picture above has its spot and preview.
+            int kopie = SpotOnline("Moje zídka", "Praha 8", "Beton", "Expert", "Malý spot", "Skoky");
+            Sql("UPDATE spoty SET popis = 'Popis vlastního spotu na trénink.', adresa = '' WHERE id = @p0", kopie);
             sqlCe = new SqlCeDatabaze();
             Synchronizace(Online(), sqlCe);
 
             // The private spot and picture are kept under the next ids MySQL gives.
-            Assert.Equal(new[] { (ladronka, "Ladronka", "Expert", "veřejný"), (kampa, "Kampa", "Pokročilý", "veřejný"), (kampa + 1, "Moje zídka", "Expert", "soukromý") },
+            Assert.Equal(new[] { (ladronka, "Ladronka", "Expert", "veřejný"), (kampa, "Kampa", "Pokročilý", "veřejný"), (kopie, "Moje zídka", "Expert", "veřejný"), (kopie + 1, "Moje zídka", "Expert", "soukromý") },
                 SqlCeDatabaze.Spoty.OrderBy(s => s.ID).Select(s => (s.ID, s.Nazev, s.Obtiznost, s.TypSpotu)));
-            Assert.Equal(new[] { (1, "ladronka/a_thumb.jpg", "ladronka/a.jpg"), (3, "kampa/a_thumb.jpg", "kampa/a.jpg"), (4, "moje-zidka/zed_thumb.jpg", "") },
+            Assert.Equal(new[] { (1, "ladronka/a_thumb.jpg", "ladronka/a.jpg"), (3, "kampa/a_thumb.jpg", "kampa/a.jpg"), (4, "moje-zidka/zed_thumb.jpg", "kampa/b.jpg"), (5, "moje-zidka/zed_thumb.jpg", "") },
                 SqlCeDatabaze.Obrazky.OrderBy(o => o.ID).Select(o => (o.ID, o.Nahled, o.Fotka)));
-            Assert.Equal(2, Pocet("spoty"));
-            Assert.Equal(2, Pocet("obrazky"));
+            Assert.Equal(3, Pocet("spoty"));
+            Assert.Equal(3, Pocet("obrazky"));
         }
 
         [Fact]

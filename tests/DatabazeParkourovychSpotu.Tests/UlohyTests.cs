@@ -210,19 +210,24 @@ namespace DatabazeParkourovychSpotu.Tests
         [Fact]
         public void NovySpot_OnlineSIdZMySqlOfflineSIdZMistniDatabaze()
         {
-            SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
+            int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'park-ladronka/a_thumb.jpg', 'park-ladronka/a.jpg')", ladronka);
             int petr = UzivatelOnline("petr", "heslo");
             var mySql = Online();
             var sqlCe = new SqlCeDatabaze();
             Synchronizace(mySql, sqlCe);
 
-            // Online, as NovySpot does: the id comes from MySQL, the spot and its photo stay local only.
+            // Online, as NovySpot does: the id comes from MySQL, the spot and its photo stay local only. A spot like the
+            // public one in name, description, address and map, and a picture with its picture's spot and preview, leave those.
+            mySql.VytvoreniSpotu(sqlCe, "", "Park Ladronka", "Popis spotu pro parkour.", "Praha 6", "Adresa 1", "", "", "", "", "", "",
+                "Malý spot", "Beton", "Expert", "Skoky", DateTime.Now, "soukromý", petr);
+            mySql.VytvoreniObrazku(sqlCe, ladronka, "park-ladronka/a_thumb.jpg", "", "soukromý", petr);
             int online = mySql.VytvoreniSpotu(sqlCe, "", "Moje zídka", "Popis vlastního spotu na trénink.", "Praha 3", "Adresa 2", "", "", "", "", "", "",
                 "Malý spot", "Beton", "Expert", "Skoky", DateTime.Now, "soukromý", petr);
             mySql.VytvoreniObrazku(sqlCe, online, Extensions.CreateUrl("Moje zídka") + "/zed_thumb.jpg", "", "soukromý", petr);
             Assert.True(online > MySqlDatabaze.Spoty.Max(s => s.ID));
             Assert.Equal(1, Pocet("spoty"));
-            Assert.Equal(0, Pocet("obrazky"));
+            Assert.Equal(1, Pocet("obrazky"));
 
             // Offline: the local store gives the ids.
             int offline = SoukromySpot(sqlCe, "Offline zídka", petr);
@@ -231,10 +236,11 @@ namespace DatabazeParkourovychSpotu.Tests
 
             sqlCe.NacteniSpotu();
             sqlCe.NacteniObrazku();
-            Assert.Equal(new[] { "Moje zídka", "Offline zídka" }, Nazvy(sqlCe.NacteniZaznamu(sqlCe.VybraniVysledku(petr, "vlastní"))));
+            Assert.Equal(new[] { "Moje zídka", "Offline zídka", "Park Ladronka" }, Nazvy(sqlCe.NacteniZaznamu(sqlCe.VybraniVysledku(petr, "vlastní"))));
+            Assert.Equal("veřejný", SqlCeDatabaze.Spoty.Single(s => s.ID == ladronka).TypSpotu);
             Assert.Equal("moje-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == online).Obrazek);
             Assert.Equal("offline-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == offline).Obrazek);
-            Assert.Equal(2, SqlCeDatabaze.Obrazky.Select(o => o.ID).Distinct().Count());
+            Assert.Equal(4, SqlCeDatabaze.Obrazky.Select(o => o.ID).Distinct().Count());
         }
 
         [Fact]

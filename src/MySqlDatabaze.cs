@@ -1275,7 +1275,7 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // Vyhledání ID spotu.
-                using (_prikaz = new MySqlCommand("SELECT id FROM oblibene ORDER BY id DESC LIMIT 1", _pripojeni))
+                using (_prikaz = new MySqlCommand("SELECT LAST_INSERT_ID() AS id", _pripojeni))
                 {
                     // Načtení dat z databáze.
                     using (_dataReader = _prikaz.ExecuteReader())
@@ -1288,8 +1288,8 @@ namespace DatabazeParkourovychSpotu
                 }
             }
 
-            // This is the highest id in the table. It equals the new row's id only while no other
-            // insert lands between the two commands.
+            // LAST_INSERT_ID is kept per connection, so this is the new row's id even when another
+            // client inserts between the two commands.
             return id;
         }
 
@@ -1353,7 +1353,7 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // Vyhledání ID spotu.
-                using (_prikaz = new MySqlCommand("SELECT id FROM hodnoceni ORDER BY id DESC LIMIT 1", _pripojeni))
+                using (_prikaz = new MySqlCommand("SELECT LAST_INSERT_ID() AS id", _pripojeni))
                 {
                     // Načtení dat z databáze.
                     using (_dataReader = _prikaz.ExecuteReader())
@@ -1366,8 +1366,8 @@ namespace DatabazeParkourovychSpotu
                 }
             }
 
-            // This is the highest id in the table. It matches the new rating's id only while no
-            // other insert comes between the two commands.
+            // LAST_INSERT_ID is kept per connection, so this is the new rating's id even when
+            // another client inserts between the two commands.
             return id;
         }
 
@@ -1424,8 +1424,8 @@ namespace DatabazeParkourovychSpotu
             // Přeměna hesla na hash.
             heslo = Extensions.HashPassword(heslo);
             // heslo now holds the hash, which is what the column stores and what PrihlasitSe
-            // compares against. The id stays 0 only if the table is empty after the insert;
-            // otherwise it takes the highest id present.
+            // compares against. The id is the one that MySQL gave the inserted row on this
+            // connection.
             int id = 0;
 
             // Otevření databáze.
@@ -1450,7 +1450,7 @@ namespace DatabazeParkourovychSpotu
                 }
 
                 // Vyhledání ID uživatele.
-                using (_prikaz = new MySqlCommand("SELECT id FROM uzivatele ORDER BY id DESC LIMIT 1", _pripojeni))
+                using (_prikaz = new MySqlCommand("SELECT LAST_INSERT_ID() AS id", _pripojeni))
                 {
                     // Načtení dat z databáze.
                     using (_dataReader = _prikaz.ExecuteReader())

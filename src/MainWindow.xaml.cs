@@ -1838,8 +1838,8 @@ namespace DatabazeParkourovychSpotu
         private void PripojeniKDatabazi()
         {
             // Connecting and synchronising run on a background worker. The worker does not touch
-            // the grid; it only sets _zobrazitAplikaci at the end, and the timer below, running on
-            // the UI thread, fills the grid once that flag is set.
+            // the grid; _zobrazitAplikaci is set once it has completed, and the timer below, running
+            // on the UI thread, fills the grid once that flag is set.
             BackgroundWorker _backgroundWorker = new BackgroundWorker();
             _backgroundWorker.DoWork += (s, e) =>
             {
@@ -1878,9 +1878,15 @@ namespace DatabazeParkourovychSpotu
 
                     _sqlCe.SynchronizaceDat(_mySql);
                  }
+            };
+            // Set after both connections and the synchronisation, whether or not they succeeded.
+            // A synchronisation that threw leaves the app offline, so ChyboveHlasky reports it
+            // and the user can connect again.
+            _backgroundWorker.RunWorkerCompleted += (s, e) =>
+            {
+                if (e.Error != null)
+                    _mySqlPripojeno = false;
 
-                // Set last, after both connections and the synchronisation, whether or not they
-                // succeeded.
                 _zobrazitAplikaci = true;
             };
             _backgroundWorker.RunWorkerAsync();
@@ -1897,8 +1903,10 @@ namespace DatabazeParkourovychSpotu
                 if (_zobrazitAplikaci)
                 {
                     _splashScreen.NacitaniText = "Načítání dat a dokončování";
-                    // Načtení dat do datagridu
-                    NaplneniDataGridu();
+                    // Načtení dat do datagridu (only from a database that is connected; with
+                    // neither, ChyboveHlasky below reports it)
+                    if (_mySqlPripojeno || _sqlCePripojeno)
+                        NaplneniDataGridu();
                     // Dokončení načítání (nastavení databáze + zobrazení aplikace)
                     DokonceniDBPripojeni();
 
@@ -1989,6 +1997,12 @@ namespace DatabazeParkourovychSpotu
                     }
 
                 };
+                // A synchronisation that threw leaves the app offline, as at start-up.
+                dataLoadingThread.RunWorkerCompleted += (s, e) =>
+                {
+                    if (e.Error != null)
+                        _mySqlPripojeno = false;
+                };
             }
 
             // True only on an actual change: either the app was online and the network is gone, or
@@ -2007,9 +2021,8 @@ namespace DatabazeParkourovychSpotu
 
                 // Časovač - dokončení připojení
                 DispatcherTimer timer = new DispatcherTimer();
-                // Completion is driven by this countdown, not by the worker finishing. It runs 8
-                // ticks of 500 ms, so the overlay stays for at least about 4 seconds, and the
-                // timer does not wait for the worker itself.
+                // Completion waits for this countdown and for the worker to finish. The countdown
+                // runs 8 ticks of 500 ms, so the overlay stays for at least about 4 seconds.
                 int timeout = 8;
 
                 timer.Interval = TimeSpan.FromMilliseconds(500);
@@ -2023,11 +2036,15 @@ namespace DatabazeParkourovychSpotu
                         timeout--;
                     }
 
-                    // Nothing is reloaded while neither database is connected. In that case the
-                    // timer keeps ticking with the countdown at zero until one of them is.
-                    if ((_mySqlPripojeno || _sqlCePripojeno) && timeout == 0)
+                    // Nothing is reloaded while the worker still runs or neither database is
+                    // connected. In that case the timer keeps ticking with the countdown at zero.
+                    if ((_mySqlPripojeno || _sqlCePripojeno) && timeout == 0 && !dataLoadingThread.IsBusy)
                     {
-                        // Dokončení připojení k db
+                        // Dokončení připojení k db; the grid shows all spots again, so the view
+                        // type goes back to all spots too.
+                        if (TypZobrazenychSpotu != "")
+                            TypZobrazenychSpotu = "";
+
                         NaplneniDataGridu();
                         oznameniGrid.Visibility = Visibility.Collapsed;
                         DokonceniDBPripojeni();

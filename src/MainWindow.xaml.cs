@@ -1372,9 +1372,11 @@ namespace DatabazeParkourovychSpotu
         {
             // Removes the row only when the spot has just been removed from favourites (the button
             // offers adding it again) while the favourites list is shown; other views keep it.
-            // AcceptChanges then commits the table's pending changes.
+            // The row is taken from the grid's item at that position, because a sorted view
+            // orders its rows differently from the table. AcceptChanges then commits the table's
+            // pending changes.
             if (TypZobrazenychSpotu == "Moje oblíbené spoty" && oblibenyButton.Content.ToString() == "Přidat do oblíbených")
-                _dataSet.Tables["spoty"].Rows.RemoveAt(pozice);
+                _dataSet.Tables["spoty"].Rows.Remove(((DataRowView)tabulkaSpotuDataGrid.Items[pozice]).Row);
 
             _dataSet.AcceptChanges();
             Keyboard.ClearFocus();
@@ -2078,10 +2080,10 @@ namespace DatabazeParkourovychSpotu
             BitmapImage _obrazek = new BitmapImage();
             bool obsahuje = false;
 
-            // Reuses an already loaded bitmap only when its UriSource text equals path exactly;
-            // every new bitmap is added to _nacteneObrazky.
+            // Reuses an already loaded bitmap only when the text its UriSource was made from
+            // equals path exactly; every new bitmap is added to _nacteneObrazky.
             foreach (BitmapImage image in _nacteneObrazky)
-                if (image.UriSource.ToString() == path)
+                if (image.UriSource.OriginalString == path)
                 {
                     // Galerie Obrázek
                     if (img.Name == velkyObrazekImage.Name)
@@ -2230,8 +2232,15 @@ namespace DatabazeParkourovychSpotu
                 // Aktualizace db...
                 _sqlCe.NacteniSpotu();
                 _sqlCe.NacteniHodnoceni();
-                // Reloads the grid so the new average shows there too.
-                NaplneniDataGridu();
+                // Reloads the list shown in the grid so the new average shows there too.
+                if (TypZobrazenychSpotu == "Moje oblíbené spoty")
+                    NaplneniDataGriduOblibeneSpoty();
+                else if (TypZobrazenychSpotu == "Mnou ohodnocené spoty")
+                    NaplneniDataGriduHodnoceneSpoty();
+                else if (TypZobrazenychSpotu == "Moje vlastní spoty")
+                    NaplneniDataGriduVlastniSpoty();
+                else
+                    NaplneniDataGridu();
                 break;
             }
 

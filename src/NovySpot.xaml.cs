@@ -262,6 +262,7 @@ namespace DatabazeParkourovychSpotu
                     // Clearing the list after saving keeps the same photos from being attached to
                     // the next spot.
                     if (soubory.Count > 0) soubory.Clear(); //pokud obsahoval fotky, tak je smažeme (jelikož byly přidány do nového spotu, funkce pro vytvoření spotu totiž není asynchronní, proto můžeme provést toto)
+                    pridatFotkyButton.Content = "Přidat fotky"; //další klik opět otevře výběr fotek
                     #endregion
                 }
             }

@@ -149,8 +149,8 @@ namespace DatabazeParkourovychSpotu
         {
             // Cancel is the opposite of the answer, so only a confirmed "Ano" closes the window,
             // whether the close came from the menu or from the title bar.
-            bool antwoord = CustomMessageBox.Show("Opravdu chcete ukončit aplikaci?", "Ukončit aplikaci", "Ano", "Ne");
-            if (antwoord) e.Cancel = false;
+            bool odpoved = CustomMessageBox.Show("Opravdu chcete ukončit aplikaci?", "Ukončit aplikaci", "Ano", "Ne");
+            if (odpoved) e.Cancel = false;
             else e.Cancel = true;
         }
         #endregion
@@ -470,9 +470,9 @@ namespace DatabazeParkourovychSpotu
                 // Needs rows in the grid and either a selected row or an open spot.
                 if (tabulkaSpotuDataGrid.Items.Count != 0 && (tabulkaSpotuDataGrid.SelectedItem != null || _aktualniIDSpotu != -1))
                 {
-                    bool antwoord = CustomMessageBox.Show("Opravdu chcete smazat tento spot (" + ((DataRowView)tabulkaSpotuDataGrid.SelectedItem).Row["Název"].ToString() + ")?", "Smazat spot", "Ano", "Ne");
+                    bool odpoved = CustomMessageBox.Show("Opravdu chcete smazat tento spot (" + ((DataRowView)tabulkaSpotuDataGrid.SelectedItem).Row["Název"].ToString() + ")?", "Smazat spot", "Ano", "Ne");
 
-                    if (antwoord)
+                    if (odpoved)
                     {
                         // The spot row is removed from the local database first; its related
                         // records are removed last, by id and by the URL form of its name.

@@ -258,7 +258,7 @@ namespace DatabazeParkourovychSpotu
         }
         #endregion
 
-        #region OboukKolecko
+        #region KlavesyEnterEscape
         /// <summary>
         /// Enter in a login field runs the login click, and Enter in a registration field runs the
         /// registration click. Escape closes the window. In each case the button gets a 200 ms

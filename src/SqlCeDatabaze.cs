@@ -427,7 +427,7 @@ namespace DatabazeParkourovychSpotu
                 x1.HodnoceniSpotu == x.HodnoceniSpotu)
             ).ToList();
 
-            foreach (var hodnoce in hodnoceni)
+            foreach (var zaznam in hodnoceni)
             {
                 update = true;
 
@@ -435,11 +435,11 @@ namespace DatabazeParkourovychSpotu
                 // 1). Rows created locally get mySql 0 until they are synced.
                 using (_prikaz = new SqlCeCommand("INSERT INTO hodnoceni(id, id_spotu, hodnoceni, id_uzivatele, zverejneni, sqlCe, mySql) VALUES(@id, @idSpotu, @hodnoceni, @idUzivatele, @zverejneni, 1, 1)", _pripojeni))
                 {
-                    _prikaz.Parameters.AddWithValue("@id", hodnoce.ID).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@idSpotu", hodnoce.IdSpotu).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@hodnoceni", hodnoce.HodnoceniSpotu).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@idUzivatele", hodnoce.IdUzivatele).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@zverejneni", DateTime.Parse(hodnoce.Zverejneni)).DbType = DbType.DateTime;
+                    _prikaz.Parameters.AddWithValue("@id", zaznam.ID).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@idSpotu", zaznam.IdSpotu).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@hodnoceni", zaznam.HodnoceniSpotu).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@idUzivatele", zaznam.IdUzivatele).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@zverejneni", DateTime.Parse(zaznam.Zverejneni)).DbType = DbType.DateTime;
 
                     _prikaz.ExecuteNonQuery();
                 }
@@ -461,16 +461,16 @@ namespace DatabazeParkourovychSpotu
                 x1.IdUzivatele == x.IdUzivatele)
             ).ToList();
 
-            foreach (var oblibe in oblibene)
+            foreach (var zaznam in oblibene)
             {
                 update = true;
 
                 using (_prikaz = new SqlCeCommand("INSERT INTO oblibene(id, id_spotu, id_uzivatele, zverejneni, sqlCe, mySql) VALUES(@id, @idSpotu, @idUzivatele, @zverejneni, 1, 1)", _pripojeni))
                 {
-                    _prikaz.Parameters.AddWithValue("@id", oblibe.ID).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@idSpotu", oblibe.IdSpotu).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@idUzivatele", oblibe.IdUzivatele).DbType = DbType.Int32;
-                    _prikaz.Parameters.AddWithValue("@zverejneni", DateTime.Parse(oblibe.Zverejneni)).DbType = DbType.DateTime;
+                    _prikaz.Parameters.AddWithValue("@id", zaznam.ID).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@idSpotu", zaznam.IdSpotu).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@idUzivatele", zaznam.IdUzivatele).DbType = DbType.Int32;
+                    _prikaz.Parameters.AddWithValue("@zverejneni", DateTime.Parse(zaznam.Zverejneni)).DbType = DbType.DateTime;
 
                     _prikaz.ExecuteNonQuery();
                 }

@@ -885,7 +885,7 @@ namespace DatabazeParkourovychSpotu
 
                 // The delete button and _typSpotu are set for every spot, the preview is loaded only
                 // for a spot with a picture.
-                foreach (Spot s in _spoty.Where(s => Convert.ToInt32(s.ID.ToString()) == id))
+                foreach (Spot s in _spoty.Where(s => s.ID == id))
                 {
                     smazatSpotButton.Visibility = s.TypSpotu == "soukromý" ? Visibility.Visible : Visibility.Collapsed;
                     nahledFotkyKDataGridu.Visibility = s.Obrazek.Length > 0 ? Visibility.Visible : Visibility.Hidden;
@@ -917,7 +917,7 @@ namespace DatabazeParkourovychSpotu
         private void tabulkaSpotuDataGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             // Row headers are 1-based positions: the first row shows "1".
-            e.Row.Header = (e.Row.GetIndex() + 1).ToString(); ;
+            e.Row.Header = (e.Row.GetIndex() + 1).ToString();
         }
 
         // Událost - Enter při focusu na datagridu - použití na podrobnosti o spotu
@@ -1221,7 +1221,7 @@ namespace DatabazeParkourovychSpotu
                     Image obrazek = (Image)sender;
                     // The star count is the last character of the image name: "hvezda4" gives 4.
                     // This works only for the single-digit names hvezda1 to hvezda5.
-                    int hodnoceni = Int32.Parse(obrazek.Name.ToString().Substring(obrazek.Name.Length - 1, 1));
+                    int hodnoceni = Int32.Parse(obrazek.Name.Substring(obrazek.Name.Length - 1, 1));
 
                     vlastniHodnoceniStackPanel.Visibility = Visibility.Collapsed;
                     Hodnoceni(hodnoceni);
@@ -1388,7 +1388,7 @@ namespace DatabazeParkourovychSpotu
             Image obrazek = (Image)sender;
             // Hovering a star lights it and every star before it; all five are reset first, then
             // stars 1 to n are lit.
-            int hodnoceni = Int32.Parse(obrazek.Name.ToString().Substring(obrazek.Name.Length - 1, 1));
+            int hodnoceni = Int32.Parse(obrazek.Name.Substring(obrazek.Name.Length - 1, 1));
 
             for (int i = 1; i <= 5; i++)
             {
@@ -2072,11 +2072,10 @@ namespace DatabazeParkourovychSpotu
         /// <summary>
         /// Metoda pro načtení obrázku do prvku Image (s využitím již načtených obrázků).
         /// </summary>
-        /// <param name="sender">obrázek</param>
+        /// <param name="img">obrázek</param>
         /// <param name="path">cesta k obrázku</param>
-        private void Image_SourceChanged(Image sender, string path)
+        private void Image_SourceChanged(Image img, string path)
         {
-            Image img = sender;
             BitmapImage _obrazek = new BitmapImage();
             bool obsahuje = false;
 

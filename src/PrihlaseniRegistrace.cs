@@ -268,7 +268,7 @@ namespace DatabazeParkourovychSpotu
         {
             if (prihlaseniJmenoEmailTextBox.IsFocused || prihlaseniHesloPasswordBox.IsFocused)
             {
-                if (e.Key.Equals(Key.Return) || e.Key.Equals(Key.Return))
+                if (e.Key.Equals(Key.Return) || e.Key.Equals(Key.Enter))
                 {
 
                     // RaiseEvent calls the click handler directly, before the highlight is drawn.
@@ -287,7 +287,7 @@ namespace DatabazeParkourovychSpotu
             }
             if (registraceJmenoTextBox.IsFocused || registraceEmailTextBox.IsFocused || registraceHesloPasswordBox.IsFocused || registracePotvrzeniHeslaPasswordBox.IsFocused)
             {
-                if (e.Key.Equals(Key.Return) || e.Key.Equals(Key.Return))
+                if (e.Key.Equals(Key.Return) || e.Key.Equals(Key.Enter))
                 {
 
                     registraceButton.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
@@ -310,7 +310,7 @@ namespace DatabazeParkourovychSpotu
                 if (item is Button)
                 {
                     Button tlacitko = (Button)item;
-                    if ((e.Key.Equals(Key.Return) || e.Key.Equals(Key.Return)) && tlacitko.IsFocused)
+                    if ((e.Key.Equals(Key.Return) || e.Key.Equals(Key.Enter)) && tlacitko.IsFocused)
                     {
                         tlacitko.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 48, 87));
                         tlacitko.BorderBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 48, 87));

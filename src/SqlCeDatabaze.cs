@@ -1165,7 +1165,6 @@ namespace DatabazeParkourovychSpotu
         public string ZiskatHodnoceni(int idUzivatele, int idSpotu)
         {
             var hodnoceni = "";
-            var seznam = new List<string>();
             _pripojeni = new SqlCeConnection(_pripojeniString);
 
             using (_pripojeni)

@@ -1171,12 +1171,13 @@ namespace DatabazeParkourovychSpotu
 
                 // The MySQL row exists only between the insert and the delete, and it yields the
                 // id that MySQL assigns. The spot itself is stored only in the local copy, under
-                // that id.
+                // the higher of that id and the next local id, so it never takes the id of a spot
+                // created offline.
+                id = Math.Max(id, sqlCe.ZiskaniId("spoty"));
                 sqlCe.UpdateSpoty(id, url, nazev, popis, praha, adresa, metro, bus, tramvaj, mapa, streetview, panorama,
                     velikost, povrch, obtiznost, typTreninku, zverejneni, typSpotu, idUzivatele, "NonID");
             }
 
-            // This is -1 when the lookup found no row.
             return id;
         }
 
@@ -1239,8 +1240,9 @@ namespace DatabazeParkourovychSpotu
                     _prikaz.ExecuteNonQuery();
                 }
 
-                // As with spots, the picture is kept only in the local copy, under the id that
-                // MySQL assigned.
+                // As with spots, the picture is kept only in the local copy, under the higher of
+                // the id that MySQL assigned and the next local id.
+                id = Math.Max(id, sqlCe.ZiskaniId("obrazky"));
                 sqlCe.UpdateObrazky(id, idSpotu, nahled, obrazek, typObrazku, idUzivatele);
             }
         }

@@ -241,6 +241,18 @@ namespace DatabazeParkourovychSpotu.Tests
             Assert.Equal("moje-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == online).Obrazek);
             Assert.Equal("offline-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == offline).Obrazek);
             Assert.Equal(4, SqlCeDatabaze.Obrazky.Select(o => o.ID).Distinct().Count());
+
+            // Reconnect, then online again: MySQL's next ids are those of the offline spot and photo, which keep them.
+            Synchronizace(mySql, sqlCe);
+            int znovu = mySql.VytvoreniSpotu(sqlCe, "", "Nová zídka", "Popis vlastního spotu na trénink.", "Praha 3", "Adresa 3", "", "", "", "", "", "",
+                "Malý spot", "Beton", "Expert", "Skoky", DateTime.Now, "soukromý", petr);
+            mySql.VytvoreniObrazku(sqlCe, znovu, Extensions.CreateUrl("Nová zídka") + "/zed_thumb.jpg", "", "soukromý", petr);
+            sqlCe.NacteniSpotu();
+            Synchronizace(mySql, sqlCe);
+            Assert.Equal(new[] { "Moje zídka", "Nová zídka", "Offline zídka", "Park Ladronka" }, Nazvy(sqlCe.NacteniZaznamu(sqlCe.VybraniVysledku(petr, "vlastní"))));
+            Assert.Equal("offline-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == offline).Obrazek);
+            Assert.Equal("nova-zidka/zed_thumb.jpg", SqlCeDatabaze.Spoty.Single(s => s.ID == znovu).Obrazek);
+            Assert.Equal(5, SqlCeDatabaze.Obrazky.Select(o => o.ID).Distinct().Count());
         }
 
         [Fact]

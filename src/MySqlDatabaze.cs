@@ -473,7 +473,7 @@ namespace DatabazeParkourovychSpotu
                         // Only the id read back survives this branch. The inserted row is found
                         // again by name, description, address and map, then deleted by that id.
                         // MySQL ends as it was, and idTemp, the id of the last matching row read,
-                        // goes to the local copy.
+                        // goes to the local copy unless the next local id is higher.
                         pridavaniZaznamov = true;
 
                         // Přidání záznamu do tabulky spoty.
@@ -536,6 +536,9 @@ namespace DatabazeParkourovychSpotu
                             // Ukončení spojení.
                             _prikaz.ExecuteNonQuery();
                         }
+
+                        // As in VytvoreniSpotu, the higher of idTemp and the next local id is kept.
+                        idTemp = Math.Max(idTemp, sqlCe.ZiskaniId("spoty"));
 
                         // DateTime.Parse reads Zverejneni in the current culture. It throws
                         // FormatException when the text is not a date, which ends the whole
@@ -638,7 +641,9 @@ namespace DatabazeParkourovychSpotu
                             _prikaz.ExecuteNonQuery();
                         }
 
-                        // The local picture is rewritten under the id that MySQL assigned.
+                        // The local picture is rewritten under the higher of the id that MySQL
+                        // assigned and the next local id.
+                        idTemp = Math.Max(idTemp, sqlCe.ZiskaniId("obrazky"));
                         sqlCe.UpdateObrazky(idTemp, obrazek.IdSpotu, obrazek.Nahled, obrazek.Fotka, obrazek.TypObrazku, obrazek.IdUzivatele);
                     }
 

@@ -44,6 +44,26 @@ namespace DatabazeParkourovychSpotu.Tests
         }
 
         [Fact]
+        public void SoukromeSpotyAObrazky_NoveIdZMySqlNepatriJinemuMistnimu()
+        {
+            var sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+            int prvni = SoukromySpot(sqlCe, "Moje zídka", 1);
+            int druhy = SoukromySpot(sqlCe, "Druhá zídka", 1);
+            sqlCe.VytvoreniObrazku(sqlCe, prvni, "moje-zidka/zed_thumb.jpg", "", "soukromý", 1);
+            sqlCe.VytvoreniObrazku(sqlCe, druhy, "druha-zidka/zed_thumb.jpg", "", "soukromý", 1);
+
+            // The website's next spot and picture take the first private ids; MySQL's next ones are the second's.
+            int kampa = SpotOnline("Kampa", "Praha 1", "Kámen", "Pokročilý", "Velký spot", "Flow");
+            Sql("INSERT INTO obrazky(id_spotu, nahled, obrazek) VALUES(@p0, 'kampa/a_thumb.jpg', 'kampa/a.jpg')", kampa);
+            sqlCe = new SqlCeDatabaze();
+            Synchronizace(Online(), sqlCe);
+
+            Assert.Equal(new[] { (kampa, "Kampa"), (druhy, "Druhá zídka"), (druhy + 1, "Moje zídka") }, SqlCeDatabaze.Spoty.OrderBy(s => s.ID).Select(s => (s.ID, s.Nazev)));
+            Assert.Equal(new[] { "kampa/a_thumb.jpg", "druha-zidka/zed_thumb.jpg", "moje-zidka/zed_thumb.jpg" }, SqlCeDatabaze.Obrazky.OrderBy(o => o.ID).Select(o => o.Nahled));
+        }
+
+        [Fact]
         public void HodnoceniAOblibene_SmazaneOnlineSeOdeberouDvojiceSpotUzivatelSeNenahrajeZnovu()
         {
             int ladronka = SpotOnline("Park Ladronka", "Praha 6", "Tráva", "Začátečník", "Velký spot", "Flow");
